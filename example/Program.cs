@@ -140,13 +140,14 @@ public static class Scenes
 			output.WriteLine($"member {Of(m)}: room {Of(m.currentRoom)} at {P(m.transform.position)} load {m.mentalLoadGauge:0.00} busy {m.IsBusy()} outline {m.skins[0].material.GetFloat("_Outline"):0.0000}");
 			output.WriteLine($"  hud at {P(hud.transform.position)} cleaning dots {hud.cleaningDots.Count(d => d.enabled)} washing dots {hud.washingDots.Count(d => d.enabled)} gauge value {gauge.GetFloat("_Value"):0.00} increasing {gauge.GetFloat("_Increasing")} decreasing {gauge.GetFloat("_Decreasing")}");
 		}
+		var stands = Object.FindObjectsOfType<StandController>();
 		foreach (var hud in Object.FindObjectsOfType<StandHudController>()) {
-			StandController s = Object.FindObjectsOfType<StandController>().First(stand => stand.skin == hud.GetComponent<FollowHud>().target);
+			StandController s = stands.First(stand => stand.skin == hud.GetComponent<FollowHud>().target);
 			output.WriteLine($"stand {s.task}: room {Of(s.GetComponentInParent<RoomController>())} need {s.need:0.00} progress {s.completed:0.00} lit signs {hud.warningSigns.Count(d => d.enabled)}");
 		}
-		var blobs = Object.FindObjectsOfType<ResentmentController>();
+		var blobsByRoom = Object.FindObjectsOfType<ResentmentController>().ToLookup(b => Picker.RoomUnder(b.transform.position + new Vector3(0, 100, 0)).room);
 		foreach (var room in Object.FindObjectsOfType<RoomController>()) {
-			var inRoom = blobs.Where(b => Picker.RoomUnder(b.transform.position + new Vector3(0, 100, 0)).room == room).ToList();
+			var inRoom = blobsByRoom[room];
 			var live = inRoom.Where(b => !b.WillDie).GroupBy(b => Of(members.FirstOrDefault(m => m.color.Equals(b.color))));
 			output.WriteLine($"room {Of(room)}: blobs {string.Join(" ", live.Select(g => $"{g.Key} {g.Count()}"))} dying {inRoom.Count(b => b.WillDie)}");
 		}

@@ -89,7 +89,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			foreach (Component part in map.Values.OfType<Component>().ToList()) {
+			foreach (Component part in map.Values.OfType<Component>()) {
 				Host.Send(part, "Awake");
 			}
 			return (T)map[original];
