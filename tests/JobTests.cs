@@ -156,6 +156,8 @@ public class JobTests
 		StandController dishes = Stand(TaskManager.Task.WashingDishes);
 		RunUntil(red.IsBusy, 6.5f);
 		Run(0.5f);
+		// Off the Chara layer, the vacuum passing by can't take the press from Red.
+		vacuum.gameObject.layer = 0;
 		Drag(red.transform.position, 16, 6);
 		Assert.False(red.IsBusy());
 		Assert.True(dishes.IsCompleted());
