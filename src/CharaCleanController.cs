@@ -69,10 +69,10 @@ public class CharaCleanController : AbstractCharacterController
 				t -= adjust;
 			} else {
 				t += adjust;
+				target.position = hit.position;
 			}
 			adjust /= 2;
 		}
-		target.position = hit.position;
 		holdCount = 0;
 	}
 }

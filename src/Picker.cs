@@ -97,8 +97,9 @@ public class Picker : MonoBehaviour
 	{
 		this.draggedCharacter = character;
 		this.draggedCharacter.Pause();
-		// Starts as the current room so a drop without hovering a room leaves the room unchanged.
+		// Starts as the current room and spot so a drop without hovering a room leaves both unchanged.
 		this.targetRoom = this.draggedCharacter.currentRoom;
+		this.targetPosition = this.draggedCharacter.transform.position;
 	}
 
 	void StopDrag()

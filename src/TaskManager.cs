@@ -15,7 +15,7 @@ public class TaskManager : MonoBehaviour
 		Market
 	}
 
-	public Sprite[] sprites = new Sprite[0];
+	public Sprite[] sprites = new Sprite[3];
 	public Color[] colors = new[]{
 		new Color(37f / 255f, 131f / 255f, 197f / 255f),
 		new Color(153f / 255f, 35f / 255f, 0f / 255f),

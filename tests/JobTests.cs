@@ -279,6 +279,7 @@ public class JobTests
 		TaskManager created = TaskManager.instance;
 		Assert.NotSame(scene, created);
 		Assert.Same(created, GameObject.Find("TaskManager").GetComponent<TaskManager>());
+		Assert.Null(TaskManager.Sprite(TaskManager.Task.Market));
 		Host.Quit();
 		Assert.Null(typeof(TaskManager).GetField("s_Instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null));
 	}
