@@ -107,7 +107,7 @@ public class RoomController : MonoBehaviour
 	{
 		var pos = character.transform.position;
 		pos.y += 0.5f;
-		float angle = UnityEngine.Random.Range(0f, 3.1415927f);
+		float angle = UnityEngine.Random.Range(0f, Mathf.PI);
 		pos.x += 0.5f * Mathf.Cos(angle);
 		pos.z += 0.5f * Mathf.Sin(angle);
 		var newResentment = Instantiate(resentmentPrefab, pos, Quaternion.identity);
