@@ -70,7 +70,6 @@ public class Picker : MonoBehaviour
 	/// </summary>
 	public static RoomHit RoomUnder(Vector3 pos)
 	{
-		var mouseRay = Camera.main.ScreenPointToRay(Input.mousePosition);
 		RaycastHit hit;
 		int layerMask = 1 << 11; // 11: Room
 		var ret = new RoomHit();
