@@ -33,8 +33,7 @@ public class CharacterHudController : HudController
 		}
 		mentalLoad = character.mentalLoadHud;
 		// Own material copy so each character's gauge colour and value stay separate.
-		var newMaterial = Instantiate(mentalLoad.material);
-		mentalLoad.material = newMaterial;
+		mentalLoad.material = Instantiate(mentalLoad.material);
 		mentalLoad.material.SetColor("_CharacterColor", character.color);
 	}
 

@@ -13,7 +13,7 @@ public class HudController : MonoBehaviour
 		var size = gauge.rectTransform.sizeDelta;
 		size.x = background.rectTransform.sizeDelta.x * gaugeLevel;
 		gauge.rectTransform.sizeDelta = size;
-		var pos = (Vector3)background.rectTransform.anchoredPosition;
+		var pos = background.rectTransform.anchoredPosition;
 		pos.x = pos.x - background.rectTransform.sizeDelta.x / 2 + size.x / 2;
 		gauge.rectTransform.anchoredPosition = pos;
 	}

@@ -41,7 +41,7 @@ public class StandController : MonoBehaviour
 	/// <summary>
 	/// True in every state except Assigned.
 	/// </summary>
-	public bool IsCompleted() { return !(this.state == State.Assigned); }
+	public bool IsCompleted() { return this.state != State.Assigned; }
 
 	public void SetUser(CharacterController character)
 	{
@@ -87,7 +87,7 @@ public class StandController : MonoBehaviour
 				}
 				break;
 			case State.Assigned:
-				if (((this.user.transform.position - this.transform.position)).magnitude < this.radius) {
+				if ((this.user.transform.position - this.transform.position).magnitude < this.radius) {
 					this.completed += this.completeSpeed * Time.deltaTime;
 					if (completed >= 1) {
 						this.user.UnsetTargetStand();
