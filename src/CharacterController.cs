@@ -25,7 +25,7 @@ public class CharacterController : AbstractCharacterController
 	public float mentalLoadGauge = 0.1f;
 	public float mentalLoadGaugeIncreaseSpeed = 0.2f;
 	public float mentalLoadGaugeDecreaseSpeed = 0.1f;
-	float isOnSofa = 0;
+	float onSofaLevel = 0;
 
 	/// <summary>
 	/// Every handover drops one resentment blob in this character's colour.
@@ -82,20 +82,20 @@ public class CharacterController : AbstractCharacterController
 	/// </summary>
 	public bool OnSofa()
 	{
-		return isOnSofa > 0.2;
+		return onSofaLevel > 0.2;
 	}
 
 	void OnTriggerStay(Collider other)
 	{
 		if (other.tag == "SofaArea") {
-			isOnSofa = 1f;
+			onSofaLevel = 1f;
 		}
 	}
 
 	void Update()
 	{
 		if (isPaused) {
-			isOnSofa = 0f;
+			onSofaLevel = 0f;
 			return;
 		}
 
@@ -112,6 +112,6 @@ public class CharacterController : AbstractCharacterController
 		}
 		this.mentalLoadGauge = Mathf.Clamp(this.mentalLoadGauge, 0f, 1f);
 		base.Update();
-		isOnSofa /= 2f;
+		onSofaLevel /= 2f;
 	}
 }

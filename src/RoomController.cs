@@ -38,15 +38,15 @@ public class RoomController : MonoBehaviour
 	{
 		var positions = new List<Vector3>();
 		foreach (var color in resentments.Keys) {
-			HashSet<ResentmentController> willDies = new HashSet<ResentmentController>();
+			HashSet<ResentmentController> dying = new HashSet<ResentmentController>();
 			foreach (var resentment in resentments[color]) {
 				if (resentment.WillDie) {
-					willDies.Add(resentment);
+					dying.Add(resentment);
 					continue;
 				}
 				positions.Add(resentment.transform.position);
 			}
-			foreach (var resentment in willDies) {
+			foreach (var resentment in dying) {
 				resentments[color].Remove(resentment);
 			}
 		}

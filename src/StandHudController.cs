@@ -16,10 +16,10 @@ public class StandHudController : HudController
 	void Update()
 	{
 		// Blinks the warning signs at freq Hz, lit during half of each period.
-		bool increasing = Mathf.Sin(Time.timeSinceLevelLoad * 2f * Mathf.PI * freq) > 0;
+		bool blinkOn = Mathf.Sin(Time.timeSinceLevelLoad * 2f * Mathf.PI * freq) > 0;
 		for (int i = 0; i < warningSigns.Length; i++) {
 			warningSigns[i].sprite = TaskManager.Sprite(task);
-			warningSigns[i].enabled = i < gaugeLevel && increasing;
+			warningSigns[i].enabled = i < gaugeLevel && blinkOn;
 		}
 	}
 }
